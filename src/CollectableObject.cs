@@ -19,7 +19,8 @@ public class CollectableObject : MonoBehaviour
 
     public void ForceAssignedRoverToDrop()
     {
-        // Call only while held, because roverHolding is null before PickUp and after Drop.
+        // roverHolding is null before PickUp and after Drop, and then no rover has anything to drop.
+        if (roverHolding == null) { return; }
         roverHolding.DropObject();
     }
 

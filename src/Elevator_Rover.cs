@@ -77,7 +77,7 @@ public class Elevator_Rover : Rover_Manager
 
         float angle = Vector3.Angle(ramp_HitPos - rampOpenPosition.position, -rampOpenPosition.forward);
         // Rotate is relative, so this adds to the ramp's current rotation. CloseRamp resets the
-        // rotation to identity.
+        // rotation to the rover's.
         ramp.Rotate(-angle,0 ,0);
 
     }
@@ -86,7 +86,7 @@ public class Elevator_Rover : Rover_Manager
     {
         isRampOpen = false;
         ramp.position = rampClosedPosition.position;
-        ramp.rotation = Quaternion.identity;
+        ramp.rotation = transform.rotation;
     }
 
     private void TogglePlatform()

@@ -47,7 +47,7 @@ public class FetchQuest : Objective
     }
 
     /// <summary>
-    /// Forces the holding rover to release the item before it is destroyed. The item must have a
+    /// Forces the holding rover, if any, to release the item before it is destroyed. The item must have a
     /// CollectableObject component.
     /// </summary>
     private void Remove_ObjectiveItem()

@@ -72,11 +72,13 @@ public class Player_Controller : MonoBehaviour
 
   public void UseRover_Action_1()
   {
+    if (assignedRover == null) {return;}
     assignedRover.UseRover_Action_1();
   }
 
   public void UseRover_Action_2()
   {
+    if (assignedRover == null) {return;}
     assignedRover.UseRover_Action_2();
   }
 

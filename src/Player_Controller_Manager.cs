@@ -40,7 +40,7 @@ public class Player_Controller_Manager : MonoBehaviour
 
     /// <summary>
     /// Returns zero when there are no players, and the camera treats zero as meaning no players.
-    /// Every player must have a rover, or a null reference occurs here.
+    /// A player who joined when every rover was taken has none and is left out of the average.
     /// </summary>
     public Vector3 Return_CenterPoint_OfPlayerRoverPositions()
     {
@@ -49,19 +49,22 @@ public class Player_Controller_Manager : MonoBehaviour
         float xTotal = 0;
         float yTotal = 0;
         float zTotal = 0;
+        int roverCount = 0;
 
         foreach (Player_Controller player_Controller in player_Controllers)
         {
             Rover_Manager rover = player_Controller.Return_Rover();
+            if (rover == null) { continue; }
+            roverCount++;
             xTotal += rover.transform.position.x;
             yTotal += rover.transform.position.y;
             zTotal += rover.transform.position.z;
         }
 
         // Plain average. For example, rovers at x=2 and x=6 give x=4.
-        float xValue = xTotal / player_Controllers.Count;
-        float yValue = yTotal / player_Controllers.Count;
-        float zValue = zTotal / player_Controllers.Count;
+        float xValue = xTotal / roverCount;
+        float yValue = yTotal / roverCount;
+        float zValue = zTotal / roverCount;
 
         return new Vector3(xValue, yValue, zValue);
     }

@@ -137,6 +137,11 @@ public class JobTests
     game.Command("a1 2");
     Assert.Equal(Game.Get<Transform>(game.elevatorRover, "rampClosedPosition").position.ToString(), ramp.position.ToString());
     Assert.Equal(Quaternion.identity.ToString(), ramp.rotation.ToString());
+    // Once the rover has turned, the ramp closes back to the rover's heading.
+    game.elevatorRover.transform.rotation = Quaternion.Euler(0, 90, 0);
+    game.Command("a1 2");
+    game.Command("a1 2");
+    Assert.Equal(game.elevatorRover.transform.rotation.ToString(), ramp.rotation.ToString());
 
     Transform platform = Game.Get<Transform>(game.elevatorRover, "platform");
     game.Command("a2 2");
@@ -171,6 +176,16 @@ public class JobTests
     game.Command("wait 2");
     Assert.Equal(-200, game.popUp.localPosition.y);
     Assert.Single(output.ToString().Split('\n'), line => line.StartsWith("Objective: Deliver the sample Complete!"));
+
+    // An item that no rover holds, pushed into the drop-off, is delivered and removed too.
+    game = Start("join");
+    item = game.quest.Return_ObjectiveItem().gameObject;
+    item.transform.position = dropOff.position + new Vector3(0, 0, 1);
+    game.Command("wait 0.1");
+    Assert.True(game.quest.Return_IfObjectiveComplete());
+    Assert.Null(game.quest.Return_ObjectiveItem());
+    Assert.False(item.activeSelf);
+    Assert.DoesNotContain("Exception", output.ToString());
   }
 
   [Fact]
