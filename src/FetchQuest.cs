@@ -47,8 +47,8 @@ public class FetchQuest : Objective
     }
 
     /// <summary>
-    /// Forces the holding rover, if any, to release the item before it is destroyed. The item must have a
-    /// CollectableObject component.
+    /// Forces the holding rover, if any, to release the item before it is destroyed. The item must
+    /// have a CollectableObject component.
     /// </summary>
     private void Remove_ObjectiveItem()
     {

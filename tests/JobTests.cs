@@ -180,6 +180,7 @@ public class JobTests
     // An item that no rover holds, pushed into the drop-off, is delivered and removed too.
     game = Start("join");
     item = game.quest.Return_ObjectiveItem().gameObject;
+    dropOff = Game.Get<Transform>(game.quest, "objectiveDropOffLocation");
     item.transform.position = dropOff.position + new Vector3(0, 0, 1);
     game.Command("wait 0.1");
     Assert.True(game.quest.Return_IfObjectiveComplete());
