@@ -60,7 +60,6 @@ public class Elevator_Rover : Rover_Manager
     /// </summary>
     private void CalculateRampRotationAngle()
     {
-        float distanceFromRampOpenPositionToOrigin = Vector3.Distance(rampRayPosition.position, rampOpenPosition.position);
         RaycastHit hit;
         float maxRayDistance = 1000f;
         // On a miss, the hit point stays at the world origin and the angle is measured toward the
